@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using KNmIfinkBD;
+
+namespace KNmIfinkBD.Tests
+{
+    /// <summary>
+    /// Runs the stand-in application server (stubs/AppServer) as its own process on a free localhost port and
+    /// keeps the lines it prints.
+    /// </summary>
+    sealed class StandInServer : IDisposable
+    {
+        public const string User = "ana";
+        public const string Password = "secreto";
+
+        public readonly string Port;
+        readonly List<string> lines = new List<string>();
+        Process process;
+
+        public StandInServer()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            listener.Stop();
+            Start(Password);
+        }
+
+        public void Start(string password)
+        {
+            lines.Clear();
+            ProcessStartInfo start = new ProcessStartInfo("mono", "AppServer.exe " + Port + " " + User + " " + password)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory
+            };
+            process = Process.Start(start);
+            process.OutputDataReceived += (sender, e) => { lock (lines) if (e.Data != null) lines.Add(e.Data); };
+            process.BeginOutputReadLine();
+            WaitFor("AppServer listening on net.tcp://localhost:" + Port + "/");
+        }
+
+        /// <summary>Waits until the server has printed the line, and fails when it does not within ten seconds.</summary>
+        public void WaitFor(string line)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                lock (lines)
+                    if (lines.Contains(line))
+                        return;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("The stand-in server did not print: " + line);
+        }
+
+        /// <summary>Creates KNmIfink as a COM caller would, points it at this server and logs in.</summary>
+        public KNmIfink Connect(string password = Password)
+        {
+            KNmIfink kactus = new KNmIfink();
+            kactus.Set_Appserver("localhost", Port);
+            object output;
+            string error;
+            kactus.ProgramLogin(new object[] { User, password }, out output, out error);
+            return kactus;
+        }
+
+        public void Stop()
+        {
+            process.Kill();
+            process.WaitForExit();
+        }
+
+        public void Dispose()
+        {
+            Stop();
+        }
+    }
+}
