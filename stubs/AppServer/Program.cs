@@ -1,6 +1,8 @@
 // Stand-in for the application server behind IKactusWcfService, a host that can't be had here. It serves the
 // contract on net.tcp://localhost:PORT/ and answers plainly from what it receives: a login against the user and
 // password it was started with, providers kept in memory, and every other operation handing its input back.
+// Under Mono an object-typed part of the contract carries only a plain value, not an object[], so a Delta is one
+// row, and rows, data and provider names go back as one string, an item a line.
 // Usage: AppServer.exe PORT USER PASSWORD
 using System;
 using System.Collections.Generic;
@@ -23,7 +25,9 @@ namespace AppServer
         static string Show(object value)
         {
             object[] array = value as object[];
-            return array != null ? "[" + string.Join(", ", array.Select(Show)) + "]" : value == null ? "null" : value.ToString();
+            if (array != null)
+                return "[" + string.Join(", ", array.Select(Show)) + "]";
+            return value is string ? "\"" + value + "\"" : value == null ? "null" : value.ToString();
         }
 
         static void Log(string operation, params object[] inputs)
@@ -45,7 +49,7 @@ namespace AppServer
             {
                 if (!Providers.ContainsKey(ProviderName))
                     Providers[ProviderName] = new List<object>();
-                Providers[ProviderName].AddRange((object[])Delta);
+                Providers[ProviderName].Add(Delta);
             }
             ErrorCount = 0;
             return null;
@@ -63,21 +67,20 @@ namespace AppServer
             if (Count != -1)
                 rows = rows.Take(Count).ToArray();
             RecsOut = rows.Length;
-            return rows;
+            return string.Join("\n", rows);
         }
 
         public object AS_DataRequest(string ProviderName, object[] Data)
         {
             Check("AS_DataRequest", ProviderName, Data);
-            return Data;
+            return string.Join("\n", Data);
         }
 
-        // The contract declares no known types for this operation, so the names go back as one comma-separated string.
         public object AS_GetProviderNames()
         {
             Check("AS_GetProviderNames");
             lock (Providers)
-                return string.Join(",", Providers.Keys);
+                return string.Join("\n", Providers.Keys);
         }
 
         public object AS_GetParams(string ProviderName, ref object OwnerData)
@@ -100,7 +103,7 @@ namespace AppServer
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Log("ProgramLogin", pDataIN);
+            Log("ProgramLogin", (object)pDataIN);
             loggedIn = pDataIN != null && pDataIN.Length == 2 && Equals(pDataIN[0], User) && Equals(pDataIN[1], Password);
             pDataOUT = loggedIn ? new object[] { User } : null;
             pStError = loggedIn ? "" : "Usuario o clave incorrectos";
@@ -109,7 +112,7 @@ namespace AppServer
 
         public int Generic(object[] pDataIN, out object[] pDataOUT)
         {
-            Check("Generic", pDataIN);
+            Check("Generic", (object)pDataIN);
             pDataOUT = pDataIN;
             return pDataIN.Length;
         }
@@ -133,13 +136,13 @@ namespace AppServer
 
         public int GenerarRMT(object[] pDataIN)
         {
-            Check("GenerarRMT", pDataIN);
+            Check("GenerarRMT", (object)pDataIN);
             return pDataIN.Length;
         }
 
         public void AsignaEmpresa(object[] pDataIN)
         {
-            Check("AsignaEmpresa", pDataIN);
+            Check("AsignaEmpresa", (object)pDataIN);
         }
 
         public int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
@@ -159,7 +162,7 @@ namespace AppServer
 
         int Echo(string operation, object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Check(operation, pDataIN);
+            Check(operation, (object)pDataIN);
             pDataOUT = pDataIN;
             pStError = "";
             return pDataIN.Length;
