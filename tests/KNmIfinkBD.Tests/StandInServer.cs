@@ -55,7 +55,8 @@ namespace KNmIfinkBD.Tests
                         return;
                 Thread.Sleep(100);
             }
-            throw new TimeoutException("The stand-in server did not print: " + line);
+            lock (lines)
+                throw new TimeoutException("The stand-in server did not print: " + line + "\n" + string.Join("\n", lines));
         }
 
         /// <summary>Creates KNmIfink as a COM caller would, points it at this server and logs in.</summary>
@@ -71,7 +72,8 @@ namespace KNmIfinkBD.Tests
 
         public void Stop()
         {
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
             process.WaitForExit();
         }
 
