@@ -39,7 +39,9 @@ namespace KNmIfinkBD.Tests
                 Assert.Equal("clientes", kactus.AS_GetProviderNames());
 
                 Assert.Equal("o", kactus.AS_GetParams("clientes", ref owner));
+                server.WaitFor("AS_GetParams(\"clientes\", \"o\")");
                 Assert.Equal("1;Ana", kactus.AS_RowRequest("clientes", "1;Ana", 1, ref owner));
+                server.WaitFor("AS_RowRequest(\"clientes\", \"1;Ana\", 1, \"o\")");
                 Assert.Equal("a\n7", kactus.AS_DataRequest("clientes", Input));
                 parameters = "x";
                 kactus.AS_Execute("clientes", "borrar", ref parameters, ref owner);

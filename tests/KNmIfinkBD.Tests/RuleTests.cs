@@ -22,10 +22,10 @@ namespace KNmIfinkBD.Tests
 
                 kactus.AS_GetRecords("p", -1, out count, 0, null, ref parameters, ref owner);
                 server.WaitFor("AS_GetRecords(\"p\", -1, 0, \"\", [\"\"], null)");
-                Assert.Equal("", parameters);
                 parameters = "x";
                 kactus.AS_GetRecords("q", -1, out count, 0, "c", ref parameters, ref owner);
                 server.WaitFor("AS_GetRecords(\"q\", -1, 0, \"c\", [\"x\"], null)");
+                Assert.Equal("", parameters);
 
                 kactus.AS_DataRequest("p", DBNull.Value);
                 server.WaitFor("AS_DataRequest(\"p\", [\"\"])");
@@ -75,7 +75,7 @@ namespace KNmIfinkBD.Tests
             {
                 KNmIfink generic = server.Connect(), procesar = server.Connect(), login = server.Connect(), execute = server.Connect();
                 server.Stop();
-                object output, parameters = Input, owner = null;
+                object output, parameters = "x", owner = null;
                 string error;
 
                 Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => generic.Generic(Input, out output)).Message);
@@ -85,7 +85,7 @@ namespace KNmIfinkBD.Tests
                 Assert.Equal(0, login.ProgramLogin(new object[] { StandInServer.User, StandInServer.Password }, out output, out error));
                 Assert.Equal(0, output);
                 Assert.NotEmpty(error);
-                Assert.Throws<COMException>(() => execute.AS_Execute("p", "c", ref parameters, ref owner));
+                Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => execute.AS_Execute("p", "c", ref parameters, ref owner)).Message);
             }
         }
 

@@ -60,13 +60,13 @@ namespace KNmIfinkBD.Tests
         }
 
         /// <summary>Creates KNmIfink as a COM caller would, points it at this server and logs in.</summary>
-        public KNmIfink Connect(string password = Password)
+        public KNmIfink Connect()
         {
             KNmIfink kactus = new KNmIfink();
             kactus.Set_Appserver("localhost", Port);
             object output;
             string error;
-            kactus.ProgramLogin(new object[] { User, password }, out output, out error);
+            kactus.ProgramLogin(new object[] { User, Password }, out output, out error);
             return kactus;
         }
 
