@@ -104,6 +104,9 @@ namespace KNmIfinkBD
             g_valueA = valueA;
             g_valueB = valueB;
 
+            // The channel being replaced is aborted, so a faulted one does not stay open.
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKactusWcfService>(valueA, valueB).Channel;
         }
 
@@ -171,19 +174,10 @@ namespace KNmIfinkBD
                     return s;
                 }
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
-                InicializaServer();
-
-                object s = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (s == null)
-                {
-                    return DBNull.Value;
-                }
-                else
-                {
-                    return s;
-                }
+                // The server may still apply the delta, so a timeout is reported, not sent again.
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -639,15 +633,10 @@ namespace KNmIfinkBD
                 pDataOUT = data2;
                 return i;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
-                InicializaServer();
-
-                object[] data1 = (object[])pDataIN;
-                object[] data2;
-                int i = com.EjecutarSQL(data1, out data2, out pStError);
-                pDataOUT = data2;
-                return i;
+                // The server may still run the SQL, so a timeout is reported, not sent again.
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

@@ -49,22 +49,24 @@ namespace KNmIfinkBD.Tests
         }
 
         [Fact]
-        public void LostConnection_IsRebuiltWithTheKeptLoginAndTheCallRetried()
+        public void LostConnection_IsRebuiltWithTheKeptLoginAndTheCallRetried_ButATimedOutWriteIsNotSentAgain()
         {
             using (StandInServer server = new StandInServer())
             {
-                KNmIfink sql = server.Connect(), records = server.Connect(), progress = server.Connect();
+                KNmIfink records = server.Connect(), progress = server.Connect(), sql = server.Connect(), apply = server.Connect();
                 server.Stop();
                 server.Start(StandInServer.Password);
                 object output, parameters = "", owner = null;
                 string error;
                 int count;
 
-                Assert.Equal(2, sql.EjecutarSQL(Input, out output, out error));
-                Assert.Equal(Input, output);
                 Assert.Equal("", records.AS_GetRecords("p", -1, out count, 0, "", ref parameters, ref owner));
                 Assert.Equal(2, progress.Progreso(Input, out output, out error));
                 Assert.Equal(Input, output);
+
+                // Under Mono the first call after the drop times out, and the server may still be running a write.
+                Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => sql.EjecutarSQL(Input, out output, out error)).Message);
+                Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => apply.AS_ApplyUpdates("p", "1;Ana", 0, out count, ref owner)).Message);
             }
         }
 
@@ -100,7 +102,7 @@ namespace KNmIfinkBD.Tests
                 object output;
                 string error;
 
-                COMException refusal = Assert.Throws<COMException>(() => kactus.EjecutarSQL(Input, out output, out error));
+                COMException refusal = Assert.Throws<COMException>(() => kactus.Progreso(Input, out output, out error));
                 Assert.Equal("Usuario o clave incorrectos", refusal.Message);
             }
         }
