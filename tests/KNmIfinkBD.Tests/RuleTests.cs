@@ -64,7 +64,7 @@ namespace KNmIfinkBD.Tests
                 Assert.Equal(2, progress.Progreso(Input, out output, out error));
                 Assert.Equal(Input, output);
 
-                // Under Mono the first call after the drop times out, and the server may still be running a write.
+                // Under Mono the first call after the drop times out: a timed-out write is reported, not sent again.
                 Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => sql.EjecutarSQL(Input, out output, out error)).Message);
                 Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => apply.AS_ApplyUpdates("p", "1;Ana", 0, out count, ref owner)).Message);
             }
