@@ -499,7 +499,7 @@ namespace KNmIfinkBD
             }
             catch (Exception ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + ex.Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
@@ -519,11 +519,11 @@ namespace KNmIfinkBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + ex.Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
@@ -542,15 +542,15 @@ namespace KNmIfinkBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + ex.Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
@@ -569,15 +569,15 @@ namespace KNmIfinkBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + ex.Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
@@ -594,15 +594,15 @@ namespace KNmIfinkBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + ex.Message); ;
+                throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
         }
 
