@@ -56,8 +56,8 @@ namespace KNmIfinkBD
         object g_data_in;
         object g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_host;
+        string g_port;
 
         #endregion
 
@@ -88,7 +88,7 @@ namespace KNmIfinkBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
 
             // If ProgramLogin was never called, the stored login input is null and the cast inside
             // it passes null to the server.
@@ -101,8 +101,8 @@ namespace KNmIfinkBD
 
         public void Set_Appserver(string valueA, string valueB)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = valueA;
+            g_port = valueB;
 
             // The channel being replaced is aborted, so a faulted one does not stay open.
             if (com != null)
