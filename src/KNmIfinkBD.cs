@@ -194,13 +194,13 @@ namespace KNmIfinkBD
 
             // A DBNull parameter is turned into an empty string before wrapping. For example,
             // DBNull is sent as a one-element array holding "".
-            if (Params is System.DBNull)
+            if (Params is DBNull)
                 Params = "";
 
             // The contract takes object[], so a single non-array parameter is wrapped in a
             // one-element array.
             object[] p;
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 p = (object[])Params;
             }
@@ -401,10 +401,9 @@ namespace KNmIfinkBD
                 // The input is stored before the cast, so even a value that fails the cast becomes
                 // the input replayed by later reconnects.
                 g_data_in = p_data_in;
-                object[] p1 = (object[])p_data_in;
                 object[] p2;
 
-                int i = com.ProgramLogin(p1, out p2, out p_txtError);
+                int i = com.ProgramLogin((object[])p_data_in, out p2, out p_txtError);
 
                 p_data_out = p2;
                 return i;
@@ -531,9 +530,8 @@ namespace KNmIfinkBD
         {
             try
             {
-                object[] data = (object[])pArrPrograma;
                 object[] data2;
-                com.BuscarPathProgramaArreglo(data, pStParams, pStTipUsua, pStCodUsua, out data2);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out data2);
                 pDataOUT = data2;
             }
             catch (FaultException ex)
@@ -558,10 +556,7 @@ namespace KNmIfinkBD
         {
             try
             {
-                object[] data = (object[])pDataIN;
-                int i = com.GenerarRMT(data);
-
-                return i;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -585,8 +580,7 @@ namespace KNmIfinkBD
         {
             try
             {
-                object[] data1 = (object[])pDataIN;
-                com.AsignaEmpresa(data1);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -610,9 +604,8 @@ namespace KNmIfinkBD
         {
             try
             {
-                object[] data1 = (object[])pDataIN;
                 object[] data2;
-                int i = com.EjecutarSQL(data1, out data2, out pStError);
+                int i = com.EjecutarSQL((object[])pDataIN, out data2, out pStError);
                 pDataOUT = data2;
                 return i;
             }
@@ -623,13 +616,11 @@ namespace KNmIfinkBD
             catch (CommunicationException)
             {
                 // The reconnect rebuilds the channel and logs in again before the SQL request is
-                // sent a second time. The input is cast again because the variables from the try
-                // block are out of scope here.
+                // sent a second time.
                 InicializaServer();
 
-                object[] data1 = (object[])pDataIN;
                 object[] data2;
-                int i = com.EjecutarSQL(data1, out data2, out pStError);
+                int i = com.EjecutarSQL((object[])pDataIN, out data2, out pStError);
                 pDataOUT = data2;
                 return i;
             }
@@ -648,9 +639,8 @@ namespace KNmIfinkBD
         {
             try
             {
-                object[] data1 = (object[])pDataIn;
                 object[] data2;
-                int i = com.Procesar(data1, out data2, out pStError);
+                int i = com.Procesar((object[])pDataIn, out data2, out pStError);
                 pDataOut = data2;
                 return i;
             }
@@ -682,9 +672,8 @@ namespace KNmIfinkBD
         {
             try
             {
-                object[] data1 = (object[])pDataIn;
                 object[] data2;
-                int i = com.Progreso(data1, out data2, out pStError);
+                int i = com.Progreso((object[])pDataIn, out data2, out pStError);
                 pDataOut = data2;
                 return i;
             }
@@ -698,9 +687,8 @@ namespace KNmIfinkBD
                 // the session has been re-established.
                 InicializaServer();
 
-                object[] data1 = (object[])pDataIn;
                 object[] data2;
-                int i = com.Progreso(data1, out data2, out pStError);
+                int i = com.Progreso((object[])pDataIn, out data2, out pStError);
                 pDataOut = data2;
                 return i;
             }
@@ -708,9 +696,8 @@ namespace KNmIfinkBD
             {
                 InicializaServer();
 
-                object[] data1 = (object[])pDataIn;
                 object[] data2;
-                int i = com.Progreso(data1, out data2, out pStError);
+                int i = com.Progreso((object[])pDataIn, out data2, out pStError);
                 pDataOut = data2;
                 return i;
             }
